@@ -52,6 +52,8 @@ namespace Briteza.Workflow.Configuration
         /// </summary>
         public void ReloadData()
         {
+            m_dicNodeCfg = null;
+            m_dictFlowCfg = null;
             this.InitFlowNodeLoadData();
         }
 
@@ -79,6 +81,7 @@ namespace Briteza.Workflow.Configuration
                             {
                                 BritezaGraphNode childJgn = jgn.children[0];
                                 JrjflowWindow jfw = new JrjflowWindow();
+                                jfw.strJrjflowid = jgn.entity.GetPropVal("jrjflowid");
                                 jfw.strAssemblyName = childJgn.entity.GetPropVal("AssemblyName");
                                 jfw.strAssemblyClass = childJgn.entity.GetPropVal("AssemblyClass");
                                 jfw.strLoadName = childJgn.entity.GetPropVal("name");
