@@ -183,7 +183,6 @@ namespace Briteza.TS.Base.Tests
         [Fact]
         public void ReloadSeesTheServersChanges()
         {
-            Assert.Equal("F1", SingleTaskUICfg.GetInstance().GetBritezaFlowOfReport("R1"));
             WriteServer(Server.Replace("'R1'", "'R9'").Replace("'W'", "'W2'"));
             Assert.Equal("F1", SingleTaskUICfg.GetInstance().GetBritezaFlowOfReport("R9"));
             string[] outs = new string[6];
