@@ -63,7 +63,7 @@ namespace Briteza.Workflow.Configuration
         public void InitFlowNodeLoadData(int _nNodeOrFlow = 0)
         {
             //加载流程节点页面
-            if (!(_nNodeOrFlow == 2))
+            if (_nNodeOrFlow != 2)
             {
                 if (m_dicNodeCfg == null)
                 {
@@ -108,7 +108,7 @@ namespace Briteza.Workflow.Configuration
             }
 
             //加载流程级缺省页面
-            if (!(_nNodeOrFlow == 1))
+            if (_nNodeOrFlow != 1)
             {
                 if (m_dictFlowCfg == null)
                 {
@@ -284,8 +284,7 @@ namespace Briteza.Workflow.Configuration
             List<string> lsBritezaFlowIds = new List<string>();
             foreach (KeyValuePair<string, JrjflowWindow> kvp in m_dicNodeCfg)
             {
-                string strLoadName = kvp.Value.strLoadName;
-                if (strLoadName.Equals(_strFormName, StringComparison.CurrentCultureIgnoreCase))
+                if (kvp.Value.strLoadName.Equals(_strFormName, StringComparison.CurrentCultureIgnoreCase))
                 {
                     lsBritezaFlowIds.Add(kvp.Value.strJrjflowid);
                 }
