@@ -58,9 +58,8 @@ namespace Briteza.Workflow.Configuration
                 return null;
             }
 
-            BritezaObject config = m_lstCfg.FirstOrDefault(o => o.GetPropVal("name").Equals(_strName, StringComparison.CurrentCultureIgnoreCase)
-                                                            && o.GetPropVal("assemblytype").Equals(_strType, StringComparison.CurrentCultureIgnoreCase));
-            return config;
+            return m_lstCfg.FirstOrDefault(o => o.GetPropVal("name").Equals(_strName, StringComparison.CurrentCultureIgnoreCase)
+                                            && o.GetPropVal("assemblytype").Equals(_strType, StringComparison.CurrentCultureIgnoreCase));
         }
 
         /// <summary>
